@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class CameraController: MonoBehaviour
+{
+	public Transform cameraTransform;
+	public Transform TopPivot;
+	public Transform BottomPivot;
+
+	private bool isUp;
+	public float jumpSpeed = 10f;
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+
+	// Update is called once per frame
+	void LateUpdate () {
+
+		Vector3 slerpPos = new Vector3 (PlayerController.Instance.vehicleOuterPivot.localPosition.x , PlayerController.Instance.vehicleInnerPivot.localPosition.y +60,cameraTransform.localPosition.z );
+		// Time.time/jumpSpeed reaches 1 after 10 s; from then on the camera snaps straight to the
+		// target.
+		cameraTransform.localPosition = Vector3.Slerp(cameraTransform.localPosition,slerpPos,Time.time/jumpSpeed);
+	}
+}
