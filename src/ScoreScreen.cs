@@ -60,9 +60,7 @@ public class ScoreScreen : UIPanel {
 				                                                                    
 				                                                                });
 				                                                            }
-				                                                            // Shows the server value, even when the local
-				                                                            // distance is higher and has just been posted.
-				                                                            txtDistance.text = score0.ToString();
+				                                                            txtDistance.text = GameStatistics.Distance.ToString();
                                                                         }
                                                                         
                                                                     }

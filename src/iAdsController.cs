@@ -18,7 +18,25 @@ public class iAdsController : MonoBehaviour {
 		}else{
 			instance = this;
 			DontDestroyOnLoad(gameObject);
+			banner = new ADBannerView(ADBannerView.Type.Banner, ADBannerView.Layout.Bottom);
+			NotificationCenter.AddListener(HandleAdsShow, NotificationType.AdsShow);
+			NotificationCenter.AddListener(HandleAdsHide, NotificationType.AdsHide);
 		}
 	}
 	#endregion
+
+	ADBannerView banner;
+
+	void OnDestroy () {
+		NotificationCenter.RemoveListener(HandleAdsShow, NotificationType.AdsShow);
+		NotificationCenter.RemoveListener(HandleAdsHide, NotificationType.AdsHide);
+	}
+
+	void HandleAdsShow (Notification note) {
+		banner.visible = true;
+	}
+
+	void HandleAdsHide (Notification note) {
+		banner.visible = false;
+	}
 }

@@ -1,0 +1,4 @@
+public enum GameEndType
+{
+  Destroyed
+}

@@ -1,0 +1,12 @@
+public enum HTSequenceId
+{
+	MainMenuScreen,
+	NickScreen,
+	GamePlayScreen,
+	PauseScreen,
+	GameOverScreen,
+	ScoreScreen,
+	PremiumScreen,
+	TutorialScreen,
+	LoadingScreen
+}

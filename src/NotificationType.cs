@@ -1,0 +1,10 @@
+public enum NotificationType
+{
+  GameStart,
+  GameEnded,
+  PlayerHit,
+  PlayerJump,
+  AcquiredLife,
+  AdsShow,
+  AdsHide
+}

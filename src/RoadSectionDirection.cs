@@ -1,0 +1,6 @@
+public enum RoadSectionDirection
+{
+  Straight,
+  Left,
+  Right
+}
