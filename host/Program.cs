@@ -94,6 +94,12 @@ public static class Program
 			foreach (var sprite in panel.GetComponentsInChildren<tk2dBaseSprite>().Where(s => s.renderer.enabled && s.color.a > 0 && s.name != "Background"))
 				text.AppendLine("  sprite " + sprite.name + (sprite.transform.localScale.x != 1 && sprite.transform.localScale.x < 2 ? " width " + sprite.transform.localScale.x.ToString("0.00") : "") + (sprite.color != Color.white ? " " + sprite.color : ""));
 		}
+		var player = PlayerController.Instance;
+		if (player != null && player.hasStarted)
+			text.AppendLine(string.Format("  world: vehicle at {0:0} degrees{1}; in view {2} road sections, {3} obstacles, {4} fuel cells",
+				player.vehicleOuterPivot.localRotation.eulerAngles.z, player.vehicleInnerPivot.localPosition.y > 0 ? " on the far wall" : "",
+				UnityEngine.Object.FindObjectsOfType(typeof(RoadSection)).Length, UnityEngine.Object.FindObjectsOfType(typeof(Obstacle)).Length,
+				UnityEngine.Object.FindObjectsOfType(typeof(FuelCell)).Length));
 		if (Engine.GuiLabels.Any())
 			text.AppendLine("  gui: " + string.Join(", ", Engine.GuiLabels.Select(l => "[" + l + "]")));
 		return text.ToString();

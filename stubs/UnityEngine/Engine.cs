@@ -59,9 +59,16 @@ namespace UnityEngine
 			return asset;
 		}
 
-		/// <summary>One frame: physics, Start, Update, coroutines, LateUpdate, OnGUI, then destroys and level loads.</summary>
+		/// <summary>One frame: the level loads asked for last frame, physics, Start, Update, coroutines, LateUpdate, OnGUI, then destroys.</summary>
 		public static void Step(float dt)
 		{
+			var loads = loadQueue.ToArray();
+			loadQueue.Clear();
+			foreach (var load in loads)
+			{
+				LoadScene(load.Key);
+				load.Value.isDone = true;
+			}
 			Time.Advance(dt);
 			Physics.Simulate();
 			var live = sceneObjects.ToArray().Where(go => go.activeInHierarchy)
@@ -101,7 +108,7 @@ namespace UnityEngine
 				if (b.started && IsLive(b))
 					Call(b, "OnGUI");
 			}
-			GUI.pressed = null;
+			GUI.pressed.Clear();
 			Input.keyDown = KeyCode.None;
 			while (destroyQueue.Count > 0)
 			{
@@ -111,13 +118,6 @@ namespace UnityEngine
 					DestroyNow(obj);
 			}
 			sceneObjects.RemoveAll(go => go.destroyed);
-			var loads = loadQueue.ToArray();
-			loadQueue.Clear();
-			foreach (var load in loads)
-			{
-				LoadScene(load.Key);
-				load.Value.isDone = true;
-			}
 		}
 
 		/// <summary>Drops every scene object, scene and queue and puts time, input and the network back as at start.</summary>
@@ -140,7 +140,7 @@ namespace UnityEngine
 			Input.axis = 0;
 			Input.touching = false;
 			Input.keyDown = KeyCode.None;
-			GUI.pressed = null;
+			GUI.pressed.Clear();
 			TouchScreenKeyboard.last = null;
 			Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Physics.overlaps.Clear();
@@ -156,7 +156,7 @@ namespace UnityEngine
 		}
 
 		public static void Release() { Input.touching = false; }
-		public static void PressGui(string label) { GUI.pressed = label; }
+		public static void PressGui(string label) { GUI.pressed.Add(label); }
 		public static IEnumerable<string> GuiLabels { get { return GUI.shown; } }
 
 		/// <summary>Types into the keyboard opened last, if any.</summary>

@@ -47,17 +47,14 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		internal static string pressed;
+		internal static readonly List<string> pressed = new List<string>();
 		internal static readonly List<string> shown = new List<string>();
 
 		/// <summary>True once, in the frame after the host presses this label.</summary>
 		public static bool Button(Rect position, string text)
 		{
 			shown.Add(text);
-			if (pressed != text)
-				return false;
-			pressed = null;
-			return true;
+			return pressed.Remove(text);
 		}
 	}
 
@@ -79,7 +76,7 @@ namespace UnityEngine
 		public static int targetFrameRate;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
-		/// <summary>Builds the registered scene after the current frame.</summary>
+		/// <summary>Builds the registered scene at the start of the next frame.</summary>
 		public static void LoadLevelAdditive(string name) { Engine.QueueLoad(name); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.QueueLoad(name); }
 	}
