@@ -33,6 +33,7 @@ public class BatteryController : MonoBehaviour
 					batteryColor = bColor.color;
 						
 			}
+			batteryFill.color = batteryColor;
 
 		}
 	}
