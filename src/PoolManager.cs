@@ -72,6 +72,8 @@ public class PoolManager : MonoBehaviour
 		for(var i = 0 ; i < count ; ++i)
 		{
 			var instance = Instantiate(obj) as PoolObject;
+			// Kept under the manager, so the pooled objects go with it when the game is unloaded.
+			instance.transform.parent = transform;
 			instance.gameObject.SetActive(false);
 			tempPoolList.Add(instance);
 		}

@@ -47,8 +47,8 @@ public class SceneLoader : MonoBehaviour
   }
 
   /// <summary>
-  /// The game scene sits under the GameManager's root; the player left it and goes with GameManager.OnDestroy,
-  /// and the pooled pieces are put away first so none stays on screen.
+  /// The game scene, its pools included, sits under the GameManager's root; the player left it and goes with
+  /// GameManager.OnDestroy.
   /// </summary>
   public void UnLoadGame()
   {
@@ -56,7 +56,6 @@ public class SceneLoader : MonoBehaviour
     {
       return;
     }
-    PoolManager.Instance.DespawnAll();
     Destroy(GameManager.Instance.transform.root.gameObject);
   }
 }

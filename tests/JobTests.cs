@@ -177,8 +177,10 @@ public class JobTests
 			s.Run("wait 0.5");
 			Assert.Equal(1, Time.timeScale);
 			Assert.True(s.Player.pathMotor.m_position > position);
+			var section = RoadBuilder.Instance.tubeNodeInfos[0].envSpawnInfo.instance;
 			s.Run("click Pause", "wait 0.5", "click Quit", "wait 1");
 			Assert.Equal(HTSequenceId.MainMenuScreen, s.Panel);
+			Assert.True(section == null);
 			Assert.Null(GameManager.Instance);
 			Assert.Null(PlayerController.Instance);
 			Assert.Empty(Object.FindObjectsOfType(typeof(TunnelObject)));
