@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class Program
@@ -23,8 +24,16 @@ public static class Program
 			Console.Write(Run(line));
 	}
 
-	/// <summary>Plays one command line and returns what it shows.</summary>
+	/// <summary>Plays one command line and returns what it shows; an input runs one frame, as it would come in one.</summary>
 	public static string Run(string line)
+	{
+		string shown = Play(line);
+		if (Regex.IsMatch(line, @"^\s*(click|type|key|hold|touch|release|gui)\b"))
+			Engine.Step(FrameTime);
+		return shown;
+	}
+
+	static string Play(string line)
 	{
 		var words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
