@@ -8,7 +8,6 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0) { }
 
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
@@ -34,7 +33,6 @@ namespace UnityEngine
 		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
@@ -153,7 +151,6 @@ namespace UnityEngine
 			return q;
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
 
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -186,7 +183,6 @@ namespace UnityEngine
 
 		public static Color red { get { return new Color(1, 0, 0); } }
 		public static Color white { get { return new Color(1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0); } }
 
 		public static Color operator +(Color x, Color y) { return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a); }
 		public static Color operator -(Color x, Color y) { return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a); }
@@ -216,12 +212,9 @@ namespace UnityEngine
 		public static int Min(int a, int b) { return Math.Min(a, b); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static int Max(int a, int b) { return Math.Max(a, b); }
-		public static float Abs(float v) { return Math.Abs(v); }
 		public static float Round(float v) { return (float)Math.Round(v, MidpointRounding.ToEven); }
 		public static int RoundToInt(float v) { return (int)Round(v); }
 		public static int FloorToInt(float v) { return (int)Math.Floor(v); }
-		public static float Sin(float v) { return (float)Math.Sin(v); }
-		public static float Cos(float v) { return (float)Math.Cos(v); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0, length); }
 	}
@@ -237,8 +230,6 @@ namespace UnityEngine
 
 		/// <summary>Float form: both ends inclusive.</summary>
 		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-
-		public static float value { get { return (float)random.NextDouble(); } }
 	}
 
 	public struct Rect
