@@ -18,8 +18,6 @@ public class CameraController: MonoBehaviour
 	void LateUpdate () {
 
 		Vector3 slerpPos = new Vector3 (PlayerController.Instance.vehicleOuterPivot.localPosition.x , PlayerController.Instance.vehicleInnerPivot.localPosition.y +60,cameraTransform.localPosition.z );
-		// Time.time/jumpSpeed reaches 1 after 10 s; from then on the camera snaps straight to the
-		// target.
-		cameraTransform.localPosition = Vector3.Slerp(cameraTransform.localPosition,slerpPos,Time.time/jumpSpeed);
+		cameraTransform.localPosition = Vector3.Slerp(cameraTransform.localPosition,slerpPos,Time.deltaTime*jumpSpeed);
 	}
 }

@@ -39,8 +39,8 @@ public class ChainedSequenceExtractor{
 	}
 
 	/// <summary>
-	/// Each output value is followed by a value that followed it somewhere in the sample; output
-	/// starts at sample[0].
+	/// Each output value is followed by a value that followed it somewhere in the sample, or by
+	/// sample[0] if none did; output starts at sample[0].
 	/// </summary>
 	public List<int> CreatePattern(int[] sample,int length){
 		// Extract the unique values (the alphabet).   
@@ -64,14 +64,15 @@ public class ChainedSequenceExtractor{
 				int si = sample[i];
 				if (si == item)
 				{
-					// A value seen only at the end of the sample gets an empty bag, and GetNext
-					// then throws.
 					if (i + 1 < sample.Length)
 					{            
 						sp.shuffleBag.Add(sample[i + 1]);
 					}
 				}
 			}
+			// A value seen only at the end of the sample goes back to its start.
+			if (sp.shuffleBag.Count == 0)
+				sp.shuffleBag.Add(sample[0]);
 			sp.Shuffle(); // create an initial sequence from the pattern 
 			probabilities.Add(sp.item, sp);
 		}

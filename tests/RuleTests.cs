@@ -18,7 +18,7 @@ public class RuleTests
 		Assert.All(pattern.Zip(pattern.Skip(1), (a, b) => a * 10 + b), pair => Assert.Contains(pair, seen));
 		Assert.Equal(10, pattern.Count(v => v == 2));
 		Assert.Equal(10, pattern.Count(v => v == 3));
-		Assert.Throws<ArgumentOutOfRangeException>(() => new ChainedSequenceExtractor().CreatePattern(new[] { 1, 2 }, 3));
+		Assert.Equal(new[] { 1, 2, 1 }, new ChainedSequenceExtractor().CreatePattern(new[] { 1, 2 }, 3));
 	}
 
 	[Fact]
