@@ -13,7 +13,7 @@ public class MainScreen : UIPanel {
     bool isPlaying = false;
     public override void Open()
     {
-        if(!PlayerPrefs.HasKey("playerNick"))
+        if(!PlayerPrefs.HasKey(GameSettings.PP_NICK_KEY))
         {
             UIController.Instance.ChangePanel(HTSequenceId.NickScreen);
             // Returns before base.Open and before any buttons are hooked up, so this panel never
@@ -24,7 +24,7 @@ public class MainScreen : UIPanel {
         {
             Debug.Log("Registered User");
         });
-        txtUserName.text = string.Format("Hi, {0}", PlayerPrefs.GetString("playerNick",string.Empty));       
+        txtUserName.text = string.Format("Hi, {0}", PlayerPrefs.GetString(GameSettings.PP_NICK_KEY,string.Empty));       
         btnPlay.OnClick += HandleBtnPlayOnClick;
         btnScore.OnClick += HandleBtnScoreClick;
         btnBuyPremium.OnClick += HandleBtnBuyPremiumClick;

@@ -31,9 +31,9 @@ public class NickScreen : UIPanel {
     private void HandleBtnDoneClick()
     {
         // Saving the nick lets MainScreen skip this panel from now on.
-        PlayerPrefs.SetString("playerNick", inputStr);
+        PlayerPrefs.SetString(GameSettings.PP_NICK_KEY, inputStr);
 
-        PlayerPrefs.SetString("unregisteredUser",string.Empty);
+        PlayerPrefs.SetString(GameSettings.PP_UnregisteredUser,string.Empty);
 
         UIController.Instance.ChangePanel(HTSequenceId.MainMenuScreen);
     }
