@@ -71,13 +71,9 @@ public class ObstacleBuilder : MonoBehaviour
       // Fails if no prefab has an activatingDistance at or below this offset.
       Obstacle randomObstaclePrefab = compatibleObstacles[Random.Range(0, compatibleObstacles.Count)];
       
-      Obstacle randomObstacle = randomObstaclePrefab;
-      
-      MultiPlacement multiPlacement = randomObstacle.GetComponent<MultiPlacement>();
+      MultiPlacement multiPlacement = randomObstaclePrefab.GetComponent<MultiPlacement>();
 
-      var randomGap = multiPlacement.GetPlacement(obstacleDistance).SetPlacement(RoadBuilder.Instance.tubeNodeInfos, spline, obstacleDistance, randomObstaclePrefab.name);
-
-      obstacleDistance = randomGap;
+      obstacleDistance = multiPlacement.GetPlacement(obstacleDistance).SetPlacement(RoadBuilder.Instance.tubeNodeInfos, spline, obstacleDistance, randomObstaclePrefab.name);
     }
   }
 }
