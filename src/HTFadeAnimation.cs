@@ -33,22 +33,17 @@ public class HTFadeAnimation : HTControl
 	private object GetTargetObject () {
 		// Lookup order is tk2dSprite, then tk2dTextMesh, then tk2dSlicedSprite; the first one
 		// found wins.
-		object returnValue = null;
+		tk2dSprite sprite = GetComponent<tk2dSprite>();
+		if(sprite != null)
+			return sprite;
 		
-		tk2dSprite tk2dSprite = GetComponent<tk2dSprite>();
-		returnValue = tk2dSprite;
-		if(tk2dSprite != null)
-			return returnValue;
-		
-		tk2dTextMesh tk2dTextMesh = GetComponent<tk2dTextMesh>();
-		returnValue = tk2dTextMesh;
-		if(tk2dTextMesh != null)
-			return returnValue;
+		tk2dTextMesh textMesh = GetComponent<tk2dTextMesh>();
+		if(textMesh != null)
+			return textMesh;
 
-		tk2dSlicedSprite tk2dSlicedSprite = GetComponent<tk2dSlicedSprite>();
-		returnValue = tk2dSlicedSprite;
-		if(tk2dSlicedSprite != null)
-			return returnValue;
+		tk2dSlicedSprite slicedSprite = GetComponent<tk2dSlicedSprite>();
+		if(slicedSprite != null)
+			return slicedSprite;
 
 		Debug.LogError("No compatible component types were found. Upgrade the HTFadeAnimation to handle other components");
 		return null;
