@@ -191,9 +191,8 @@ public class GameScreen : UIPanel
 
 	private void HandleGameEnded (Notification note)
 	{
-		// The notification data has to be a boxed int holding a GameEndType value, or this cast
-		// throws.
-		GameEndType type = (GameEndType)((int)note.data);
+		// The notification data has to be a boxed GameEndType (or its int value), or this cast throws.
+		GameEndType type = (GameEndType)note.data;
 		if (type == GameEndType.Destroyed) {
 
 			whiteScreen.renderer.enabled = true;		
