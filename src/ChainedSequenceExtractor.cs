@@ -45,18 +45,18 @@ public class ChainedSequenceExtractor{
 	public List<int> CreatePattern(int[] sample,int length){
 		// Extract the unique values (the alphabet).   
 		// using hashset but easy to replace. 
-		HashSet<int> tempSet = new HashSet<int>();
+		HashSet<int> alphabet = new HashSet<int>();
 		for(int i=0; i<sample.Length; i++) {
 			int item = sample[i];
-			if (!tempSet.Contains((item))){
-				tempSet.Add(item);         
+			if (!alphabet.Contains((item))){
+				alphabet.Add(item);         
 			}
 		}
 
 		Dictionary<int, SequenceProbability> probabilities = new Dictionary<int, SequenceProbability>();
 		
 		//populating probabilities
-		foreach( int item in tempSet){
+		foreach( int item in alphabet){
 			SequenceProbability sp = new  SequenceProbability();
 			sp.item = item;
 			for(int i=0 ; i < sample.Length ; i++)
@@ -78,12 +78,12 @@ public class ChainedSequenceExtractor{
 		}
 		
 		int cItem = sample[0];
-		List<int> windowsColorGenerated= new List<int>();
+		List<int> generatedPattern= new List<int>();
 		for (int i = 0; i < length; i++)
 		{
-			windowsColorGenerated.Add(cItem);
+			generatedPattern.Add(cItem);
 			cItem = probabilities[cItem].GetNext();
 		}	
-		return windowsColorGenerated;
+		return generatedPattern;
 	}
 }

@@ -71,11 +71,11 @@ public class PoolManager : MonoBehaviour
 		tempPoolList = poolObjectDictionary[obj.name];
 		for(var i = 0 ; i < count ; ++i)
 		{
-			var instance = Instantiate(obj) as PoolObject;
+			var poolObject = Instantiate(obj) as PoolObject;
 			// Kept under the manager, so the pooled objects go with it when the game is unloaded.
-			instance.transform.parent = transform;
-			instance.gameObject.SetActive(false);
-			tempPoolList.Add(instance);
+			poolObject.transform.parent = transform;
+			poolObject.gameObject.SetActive(false);
+			tempPoolList.Add(poolObject);
 		}
 	}
 
