@@ -213,7 +213,7 @@ public class HTSequence : MonoBehaviour
 	/// <param name='onComplete'>
 	/// On complete.
 	/// </param>
-	public void Play(HTSequenceId sequenceName, bool Reverse, float timeScale, TweenDelegate.TweenCallback onComplete)
+	public void Play(HTSequenceId sequenceName, bool reverse, float timeScale, TweenDelegate.TweenCallback onComplete)
 	{
 		// Unknown ids only log, so a sequence must be populated before its first Play.
 		if(!sequenceDictionary.ContainsKey(sequenceName))
@@ -225,7 +225,7 @@ public class HTSequence : MonoBehaviour
 		List<HTControl> controls = _sequenceControlsDictionary[sequenceName];
 		foreach(var control in controls)
 		{
-			control.UpdateEaseType(Reverse);
+			control.UpdateEaseType(reverse);
 		}
 
 		Sequence seq = sequenceDictionary[sequenceName];
@@ -234,7 +234,7 @@ public class HTSequence : MonoBehaviour
 		seq.timeScale = timeScale;
 		
 
-		if(!Reverse)
+		if(!reverse)
 		{
 			// ApplyCallback replaces the earlier callback, so only the latest onComplete for this
 			// id fires.
@@ -242,7 +242,7 @@ public class HTSequence : MonoBehaviour
 			          () =>
 			          {
 							OnComplete(new HTSequenceEventArgs()
-				                   { animationName = sequenceName, isReverse = Reverse});
+				                   { animationName = sequenceName, isReverse = reverse});
 						if(onComplete != null)
 							onComplete();
 						
@@ -252,7 +252,7 @@ public class HTSequence : MonoBehaviour
 			seq.PlayForward();
 			
 			// Start fires after PlayForward is called, not when the first tween actually moves.
-			OnStart(new HTSequenceEventArgs() { animationName = sequenceName, isReverse = Reverse});
+			OnStart(new HTSequenceEventArgs() { animationName = sequenceName, isReverse = reverse});
 
 		}else
 		{
@@ -263,14 +263,14 @@ public class HTSequence : MonoBehaviour
 			          () =>
 			          {
 							OnComplete(new HTSequenceEventArgs()
-				                   { animationName = sequenceName, isReverse = Reverse});
+				                   { animationName = sequenceName, isReverse = reverse});
 						if(onComplete != null)
 							onComplete();
 					}
 			);
 
 			seq.PlayBackwards();
-			OnStart(new HTSequenceEventArgs() { animationName = sequenceName,  isReverse = Reverse});
+			OnStart(new HTSequenceEventArgs() { animationName = sequenceName,  isReverse = reverse});
 		}
 	}
 	

@@ -51,11 +51,11 @@ public class RoadSectionData : ScriptableObject
       roadSectionDict.Add(section.direction, section);
     }
     
-    foreach(var probablity in probabilities)
+    foreach(var probability in probabilities)
     {
-      for(int count = 0; count < probablity.probability; count++)
+      for(int count = 0; count < probability.probability; count++)
       {
-        shuffleBag.Add(probablity.roadData);
+        shuffleBag.Add(probability.roadData);
       }
     }
 

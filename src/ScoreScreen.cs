@@ -35,24 +35,24 @@ public class ScoreScreen : UIPanel {
             return;
         }
 
-        LeaderBoardManager.Instance.GetUserScore(GameSettings.DUI, delegate(bool success0, int score0)
+        LeaderBoardManager.Instance.GetUserScore(GameSettings.DUI, delegate(bool success, int serverScore)
                                                                 {
-                                                                    if (success0)
+                                                                    if (success)
                                                                     {
                                                                         // A negative score is taken to mean the server has
                                                                         // no score for this user, so nothing is changed.
-                                                                        if (score0 >= 0)
+                                                                        if (serverScore >= 0)
                                                                         {
                                                                             // Whichever of the server and local best is higher
                                                                             // wins: a higher server score replaces the local
                                                                             // one, and a higher local score is posted to the
                                                                             // server.
-                                                                            if (score0 > GameStatistics.Distance)
+                                                                            if (serverScore > GameStatistics.Distance)
 				                                                            {
-				                                                                GameStatistics.Distance = score0;
+				                                                                GameStatistics.Distance = serverScore;
 				                                                            }
 				                                                            
-				                                                            else if (score0 < GameStatistics.Distance)
+				                                                            else if (serverScore < GameStatistics.Distance)
 				                                                            {
 
 				                                                                LeaderBoardManager.Instance.PostScore(GameSettings.DUI, (int)GameStatistics.Distance, delegate(bool succ)

@@ -49,10 +49,10 @@ namespace Newtonsoft.Json.Utilities
                 }
                 else
                 {
-                    TValue value2;
-                    if (_store.TryGetValue(key, out value2))
+                    TValue existingValue;
+                    if (_store.TryGetValue(key, out existingValue))
                     {
-                        return value2;
+                        return existingValue;
                     }
 
                     // Copy then swap, so lock-free readers in Get never see a dictionary being
