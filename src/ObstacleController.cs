@@ -8,12 +8,12 @@ public class ObstacleController : Obstacle
   public int deletionCount;
 
   /// <summary>
-  /// Keeps between 6 and Length-2 children active, chosen at random; for 10 children, 2 to 4 are
-  /// removed from the list and the rest are hidden. Needs at least 8 children.
+  /// Hides between 6 and Length-2 children, chosen at random; for 10 children, 2 to 4 are removed
+  /// from the list and stay active, and the rest are hidden. Needs at least 8 children.
   /// </summary>
   public override void OnSpawn()
   {
-    List<GameObject> fList = new List<GameObject>(this.obstacles);
+    List<GameObject> obstaclesToHide = new List<GameObject>(this.obstacles);
 
     int nDelete = obstacles.Length - Random.Range(6, obstacles.Length-1);
 
@@ -21,10 +21,10 @@ public class ObstacleController : Obstacle
 
     while(nDelete-- > 0)
     {
-      fList.RemoveAt(Random.Range(0, fList.Count));
+      obstaclesToHide.RemoveAt(Random.Range(0, obstaclesToHide.Count));
     }
 
-    foreach(var go in fList)
+    foreach(var go in obstaclesToHide)
     {
       go.SetActive(false);
     }
