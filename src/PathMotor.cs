@@ -3,13 +3,13 @@ using UnityEngine;
 public class PathMotor : MonoBehaviour 
 {
   /// <summary>
-  /// Path offset is in units of 20 per metre, so 20000 is 1000 m.
+  /// Path offset is in units of RoadBuilder.FEET_CONSTANT (20) per metre, so 20000 is 1000 m.
   /// </summary>
   public float DistanceInMetres
   {
     get
     {
-      return m_position/20;
+      return m_position/RoadBuilder.FEET_CONSTANT;
     }
   }
 
