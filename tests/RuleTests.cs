@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, related cases grouped.</summary>
+/// <summary>The rules that play rests on, related cases grouped.</summary>
 public class RuleTests
 {
 	[Fact]

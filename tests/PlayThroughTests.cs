@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job, played through the host's commands.</summary>
-public class JobTests
+/// <summary>One test for each thing a player does, played through the host's commands.</summary>
+public class PlayThroughTests
 {
 	[Fact]
 	public void StartOpensNickScreenFirstThenMainMenu()
@@ -74,7 +74,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void DrivingSpeedsUpStearsByKeysAndScreenHalvesAndSpaceJumps()
+	public void DrivingSpeedsUpSteersByKeysAndScreenHalvesAndSpaceJumps()
 	{
 		using (var s = new Session())
 		{
